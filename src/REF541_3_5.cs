@@ -433,6 +433,9 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 							// do not let to leave tool upon exception
 						}
 					}
+					// The nested PropertyChange of the SetPropertyValue above has already brought
+					// the order number in step with the parsed or reverted type.
+					return;
 
                 }
                 else
@@ -485,8 +488,8 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 					oldOrderNumber = newPropertyValue.ToString();
 					if(oldOrderNumber.Length > 6)oldOrderNumber = oldOrderNumber.Substring(0,6);
 				}
-				// A value that is not a REFType name leaves IEDType unchanged. The finally block
-				// still writes the order number either way.
+				// Only REFType values get here: typed text has ended in the block above. A
+				// failed parse leaves IEDType unchanged; the finally block writes the order number.
 				try{
 					this.IEDType = (REFType)Enum.Parse(typeof(REFType),newPropertyValue.ToString(), true);
 				}catch{
@@ -1179,8 +1182,8 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 			try
 			{
 				directory = nso.Kernel.GetObjectTypeDescriptorInstance( GetParentIEDNso( nso ).PCMObjectType.Name ).GetType().Assembly.Location.ToString();
-				// Drops the file name, keeping everything before the last backslash.
-				directory = directory.Substring( 0, directory.LastIndexOf( @"\" ) );
+				// Drops the file name, keeping everything before the last directory separator.
+				directory = directory.Substring( 0, directory.LastIndexOf( System.IO.Path.DirectorySeparatorChar ) );
 				subDirectory = System.IO.Path.Combine( directory, "Parameters" );
 			}
 			catch { }
@@ -1410,10 +1413,10 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 string languageSupportPath = "";
 
                 xmlFilePath = System.IO.Path.Combine(GetDescriptionFileDirectory(nso), FunctionID + "_" + FunctionRevision + ".xml");
-                // Resources are looked up in Language Support\<language>, falling back to EN when
-                // the file is absent, and then in the standard's subfolder below that.
+                // Resources are looked up in Language Support\<language>\<standard>, falling back
+                // to EN\<standard> when the file is absent there.
                 languageSupportPath = System.IO.Path.Combine(System.IO.Path.Combine(GetDescriptionFileDirectory(nso), "Language Support"), GetLanguage());
-                if (!System.IO.File.Exists(System.IO.Path.Combine(languageSupportPath, FunctionID + "_" + FunctionRevision + ".resources")))
+                if (!System.IO.File.Exists(System.IO.Path.Combine(System.IO.Path.Combine(languageSupportPath, GetStandard()), FunctionID + "_" + FunctionRevision + ".resources")))
                 {
                     new PCMToolMessage(resourceManager.GetString("languageNotSupported") + ": " + GetLanguage() + ". " + resourceManager.GetString("defaulting"),
                         Category.Warning, "", nso.Caption);
@@ -1503,7 +1506,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 
                 xmlFilePath = System.IO.Path.Combine(GetDescriptionFileDirectory(nso), FunctionID + "_" + FunctionRevision + ".xml");
                 languageSupportPath = System.IO.Path.Combine(System.IO.Path.Combine(GetDescriptionFileDirectory(nso), "Language Support"), GetLanguage());
-                if (!System.IO.File.Exists(System.IO.Path.Combine(languageSupportPath, FunctionID + "_" + FunctionRevision + ".resources")))
+                if (!System.IO.File.Exists(System.IO.Path.Combine(System.IO.Path.Combine(languageSupportPath, GetStandard()), FunctionID + "_" + FunctionRevision + ".resources")))
                 {
                     new PCMToolMessage(resourceManager.GetString("languageNotSupported") + ": " + GetLanguage() + ". " + resourceManager.GetString("defaulting"),
                         Category.Warning, "", nso.Caption);
@@ -1896,7 +1899,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 
                 xmlFilePath = Path.Combine(GetDescriptionFileDirectory(nso), FunctionID + "_" + FunctionRevision + ".xml");
                 paramResDir = Path.Combine(System.IO.Path.Combine(GetDescriptionFileDirectory(nso), "Language Support"), GetLanguage());
-                if(!System.IO.File.Exists(Path.Combine(paramResDir, FunctionID + "_" + FunctionRevision + ".resources")))
+                if(!System.IO.File.Exists(Path.Combine(Path.Combine(paramResDir, GetStandard()), FunctionID + "_" + FunctionRevision + ".resources")))
                     paramResDir = Path.Combine(System.IO.Path.Combine(GetDescriptionFileDirectory(nso), "Language Support"), "EN");
                 paramResDir = Path.Combine(paramResDir, GetStandard());
                 if (!System.IO.File.Exists(Path.Combine(paramResDir, FunctionID + "_" + FunctionRevision + ".resources")))
@@ -2259,7 +2262,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 #region File System construction
                 xmlFilePath = Path.Combine(GetDescriptionFileDirectory(nso), FunctionID + "_" + FunctionRevision + ".xml");
                 paramResDir = Path.Combine(System.IO.Path.Combine(GetDescriptionFileDirectory(nso), "Language Support"), GetLanguage());
-                if (!System.IO.File.Exists(Path.Combine(paramResDir, FunctionID + "_" + FunctionRevision + ".resources")))
+                if (!System.IO.File.Exists(Path.Combine(Path.Combine(paramResDir, GetStandard()), FunctionID + "_" + FunctionRevision + ".resources")))
                     paramResDir = Path.Combine(System.IO.Path.Combine(GetDescriptionFileDirectory(nso), "Language Support"), "EN");
                 paramResDir = Path.Combine(paramResDir, GetStandard());
                 if (!System.IO.File.Exists(Path.Combine(paramResDir, FunctionID + "_" + FunctionRevision + ".resources")))
@@ -2332,7 +2335,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 #region File System construction
                 xmlFilePath = Path.Combine(GetDescriptionFileDirectory(nso), FunctionID + "_" + FunctionRevision + ".xml");
                 paramResDir = Path.Combine(System.IO.Path.Combine(GetDescriptionFileDirectory(nso), "Language Support"), GetLanguage());
-                if (!System.IO.File.Exists(Path.Combine(paramResDir, FunctionID + "_" + FunctionRevision + ".resources")))
+                if (!System.IO.File.Exists(Path.Combine(Path.Combine(paramResDir, GetStandard()), FunctionID + "_" + FunctionRevision + ".resources")))
                     paramResDir = Path.Combine(System.IO.Path.Combine(GetDescriptionFileDirectory(nso), "Language Support"), "EN");
                 paramResDir = Path.Combine(paramResDir, GetStandard());
                 if (!System.IO.File.Exists(Path.Combine(paramResDir, FunctionID + "_" + FunctionRevision + ".resources")))

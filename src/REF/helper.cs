@@ -4,7 +4,6 @@ using DRAVEVIO.PCM.PCMInterfaces.Tools.PST;
 using DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer;
 using DRAVEVIO.PCM.PCMInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.DRInterfaces;
-using DRAVEVIO.PCM.ObjectTypes.ObjectTypeCommonInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.MonitoringInterfaces;
 using System.Windows.Forms;
 
