@@ -61,7 +61,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REF
 			}
 			catch (Exception ex)
 			{
-				new PCMToolException(fileName + ": " + Helper.GetInnerErrors(ex));
+				new PCMToolException(fileName + ": " + ex.Message);
 				return null;
 			}
 		}
@@ -85,7 +85,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REF
 				}
 				catch (Exception ex)
 				{
-					new PCMToolException(dialog.FileName + ": " + Helper.GetInnerErrors(ex));
+					new PCMToolException(dialog.FileName + ": " + ex.Message);
 				}
 			}
 		}
