@@ -26,9 +26,9 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.PST
 
 		private void Fill(ParameterMenu menu, XmlElement element, ResourceManager languageSupport)
 		{
-			menu.Caption = element.GetAttribute("caption");
-			if (languageSupport != null && menu.Caption != "" && languageSupport.GetString(menu.Caption) != null)
-				menu.Caption = languageSupport.GetString(menu.Caption);
+			string caption = element.GetAttribute("caption");
+			string text = (languageSupport != null && caption != "") ? languageSupport.GetString(caption) : null;
+			menu.Caption = text ?? caption;
 			foreach (XmlNode node in element.ChildNodes)
 			{
 				if (node.Prefix.Equals("commonSA") && node.LocalName.Equals("Menu"))

@@ -39,9 +39,8 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.PST
 				else if (node.LocalName.Equals("Value"))
 					parameterValue = node.InnerText;
 			}
-			caption = name;
-			if (languageSupport != null && languageSupport.GetString(name) != null)
-				caption = languageSupport.GetString(name);
+			string text = languageSupport != null ? languageSupport.GetString(name) : null;
+			caption = text ?? name;
 		}
 
 		/// <summary>
