@@ -235,7 +235,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
         /// <summary>
         /// On PCM600 and PCMFRAME the import verb is hidden and a wizard verb is added. In the
         /// communication navigator the import verb is removed altogether. Other products get only
-        /// the visible import verb.
+        /// the visible import verb. The export verb is offered everywhere.
         /// </summary>
         public PCMVerbCollection GetVerbs(DRAVEVIO.PCM.PCMInterfaces.IPCMNavigatorStructureObject nso)
 		{
@@ -245,6 +245,9 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             if (nso.Kernel.ProductID == "PCM600" || nso.Kernel.ProductID == "PCMFRAME")
                 import.Visible = false;
             verbs.Add(import);
+            PCMVerb export = new PCMVerb(resourceManager.GetString("export"));
+            export.Click += new PCMVerbEventHandler( export_Click );
+            verbs.Add(export);
 
             if (nso.Kernel.ProductID == "PCM600" || nso.Kernel.ProductID == "PCMFRAME")
             {

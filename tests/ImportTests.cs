@@ -78,6 +78,31 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.Tests
 		}
 
 		[Fact]
+		public void ExportVerbWritesTheFunctionBlocks()
+		{
+			using (Package package = new Package())
+			{
+				package.ObjectType.ImportConfigurationFromWizard(package.Project.Ied, new[] { "B_1", "A_2" }, null);
+				string file = Path.Combine(Package.Folder, "exported.cfg");
+				Timer save = new Timer();
+				save.Interval = 200;
+				save.Tick += delegate
+				{
+					Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Save As");
+					if (form == null) return;
+					save.Stop();
+					Control[] controls = form.Controls.Cast<Control>().ToArray();
+					Label fileName = controls.OfType<Label>().Single(l => l.Text == "File name:");
+					controls.OfType<ComboBox>().Single(c => c.Top == fileName.Top).Text = file;
+					controls.OfType<Button>().Single(b => b.Text == "Save").PerformClick();
+				};
+				save.Start();
+				package.ObjectType.GetVerbs(package.Project.Ied).Single(verb => verb.Caption == "Export configuration").PerformClick(package.Project.Ied);
+				Assert.Equal(new[] { "B_1", "A_2" }, File.ReadAllLines(file));
+			}
+		}
+
+		[Fact]
 		public void UnreadableConfigurationIsReported()
 		{
 			using (new Package())

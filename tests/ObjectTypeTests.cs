@@ -96,9 +96,9 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.Tests
 		}
 
 		[Theory]
-		[InlineData("PCM600", DataStructureType.ProductNavigator, "Import configuration (hidden)|Configuration wizard")]
-		[InlineData("PCMFRAME", DataStructureType.CommunicationNavigator, "Configuration wizard")]
-		[InlineData("COM_610", DataStructureType.CommunicationNavigator, "Import configuration")]
+		[InlineData("PCM600", DataStructureType.ProductNavigator, "Import configuration (hidden)|Export configuration|Configuration wizard")]
+		[InlineData("PCMFRAME", DataStructureType.CommunicationNavigator, "Export configuration|Configuration wizard")]
+		[InlineData("COM_610", DataStructureType.CommunicationNavigator, "Import configuration|Export configuration")]
 		public void VerbsDependOnProductAndStructure(string productID, DataStructureType structure, string expected)
 		{
 			using (Package package = new Package(productID))
