@@ -84,6 +84,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.Tests
 			{
 				package.ObjectType.ImportConfigurationFromWizard(package.Project.Ied, new[] { "B_1", "A_2" }, null);
 				string file = Path.Combine(Package.Folder, "exported.cfg");
+				File.Delete(file);
 				Timer save = new Timer();
 				save.Interval = 200;
 				save.Tick += delegate
