@@ -541,6 +541,9 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 							replace =  splitOrderNumber(OrderNumber,i);
 						}catch(Exception ex){
 							ex.ToString();
+							// A token past the end of a shorter order number counts as an unknown
+							// token, not as the previous slot's.
+							replace = "";
 						}
 						switch(i){
 							case 0:	
@@ -643,7 +646,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 								selectedNso.Dso.SetPropertyValue("HardwareNumber",(HardwareNumberEnum)replaceInt);}
 							break;case 4:
 							replaceInt=getAlphabetEnumIndex(replace);
-							if(replaceInt<0 && !replace.Equals("X")){
+							if(!Enum.IsDefined(typeof(AuxilaryVoltageEnum), replaceInt) && !replace.Equals("X")){
 								try{
 									if(selectedNso.Dso.HasProperty("X"))
 										selectedNso.Dso.SetPropertyValue("X", "X");
@@ -657,7 +660,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 							break;case 5:
 							break;case 6:
 							replaceInt=getAlphabetEnumIndex(replace);
-							if(replaceInt<0 && !replace.Equals("X")){
+							if(!Enum.IsDefined(typeof(SensorSupportEnum), replaceInt) && !replace.Equals("X")){
 								try{
 									if(selectedNso.Dso.HasProperty("X"))
 										selectedNso.Dso.SetPropertyValue("X", "X");
@@ -668,7 +671,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 							case 7:
 								// Display support letter from position 14.
 								replaceInt=getAlphabetEnumIndex(replace);
-								if(replaceInt<0 && !replace.Equals("X")){
+								if(!Enum.IsDefined(typeof(DisplaySupportEnum), replaceInt) && !replace.Equals("X")){
 									try{
 										if(selectedNso.Dso.HasProperty("X"))
 											selectedNso.Dso.SetPropertyValue("X", "X");

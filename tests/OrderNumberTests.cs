@@ -118,6 +118,20 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.Tests
 			}
 		}
 
+		[Theory]
+		[InlineData("REF543KC12", "AuxiliarVoltage")]
+		[InlineData("REF543KC127DAAA", "AuxiliarVoltage")]
+		[InlineData("REF543KC127AAbA", "SensorSupport")]
+		[InlineData("REF543KC127AAAC", "DisplaySupport")]
+		public void MissingOrUnknownLetterLeavesItsPropertyAlone(string orderNumber, string name)
+		{
+			using (Package package = new Package())
+			{
+				package.Project.Ied.Dso.SetPropertyValue("OrderNumber", orderNumber);
+				Assert.Equal("A", Value(package, name));
+			}
+		}
+
 		[Fact]
 		public void RevisionOutsideTheTypeKeepsTheCurrentOne()
 		{
