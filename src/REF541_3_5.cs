@@ -1543,6 +1543,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 else
                 {
                     new PCMToolException(resourceManager.GetString("invalidPath"));
+                    return null;
                 }
 
                 PST.MenuBuilder menuBuilder = new PST.MenuBuilder();

@@ -76,7 +76,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.Tests
 			{
 				IPCMNavigatorStructureObject function = Function(package);
 				Assert.Null(package.ObjectType.GetParameters(function));
-				Assert.Null(package.ObjectType.GetMenu(function).Caption);
+				Assert.Null(package.ObjectType.GetMenu(function));
 				Assert.Equal(2, PCMToolMessage.Posted.Count(m => m.StartsWith("Error: The parameter description file")));
 				Assert.Null(package.ObjectType.GetParametersForLNs(package.Project.AddLN(package.Project.IedInCommunication, "LLN0", "FUNC", "1"), out string directory));
 			}
