@@ -1794,6 +1794,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                             if (!(parameterDescriptions.Contains(enumerator.Key)))
                                 parameterDescriptions.Add(enumerator.Key, enumerator.Value);
                         }
+                        reader.Close();
                     }
                 }
                 catch (Exception ex)
